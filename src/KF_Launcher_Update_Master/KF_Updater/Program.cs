@@ -8,12 +8,13 @@ namespace Updater
         static void Main(string[] args)
         {
             // Starts Here
+            string updateAddress = args.Length > 0 ? args[0] : "https://updates.example/Update/archive/master.zip";
             if (!System.IO.Directory.Exists (@"C:\Program Files\CivLife-Launcher\"))
             {
                 System.IO.Directory.CreateDirectory(@"C:\Program Files\CivLife-Launcher\");
             }
 
-            if (!DownloadFileWithCheck("https://updates.example/Update/archive/master.zip", @"C:\Program Files\CivLife-Launcher\"))
+            if (!DownloadFileWithCheck(updateAddress, @"C:\Program Files\CivLife-Launcher\"))
             {
                 Console.WriteLine("Error: Faild to Download File");
             }
@@ -54,7 +55,7 @@ namespace Updater
 
             // Downloads Update Patch (Patch)
 
-            if (!DownloadFileWithCheck("https://updates.example/Update/archive/master.zip", @"C:\Program Files\CivLife-Launcher\Updates.zip"))
+            if (!DownloadFileWithCheck(updateAddress, @"C:\Program Files\CivLife-Launcher\Updates.zip"))
             {
                 Console.WriteLine("Error: Error downloading from the update");
                 System.Threading.Thread.Sleep(4000);
