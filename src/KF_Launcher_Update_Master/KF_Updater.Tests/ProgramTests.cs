@@ -22,6 +22,7 @@ namespace KF_Updater.Tests
             typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "http://localhost:8089/Update/archive/master.zip" } });
 
             Assert.Equal(archive, File.ReadAllBytes(@"C:\Program Files\CivLife-Launcher\Updates.zip"));
+            Assert.Equal(archive, File.ReadAllBytes(@"C:\Program Files\CivLife-Launcher\master.zip"));
         }
 
         [Fact]

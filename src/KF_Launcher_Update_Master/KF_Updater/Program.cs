@@ -14,7 +14,7 @@ namespace Updater
                 System.IO.Directory.CreateDirectory(@"C:\Program Files\CivLife-Launcher\");
             }
 
-            if (!DownloadFileWithCheck(updateAddress, @"C:\Program Files\CivLife-Launcher\"))
+            if (!DownloadFileWithCheck(updateAddress, @"C:\Program Files\CivLife-Launcher\master.zip"))
             {
                 Console.WriteLine("Error: Faild to Download File");
             }
