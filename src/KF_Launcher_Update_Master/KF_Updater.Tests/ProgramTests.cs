@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -26,9 +27,17 @@ namespace KF_Updater.Tests
         }
 
         [Fact]
-        public void DownloadFileWithCheckFailsWhenNothingListens()
+        public void RunReportsNoSuccessWhenNothingListens()
         {
-            Assert.False(Program.DownloadFileWithCheck("http://localhost:1/master.zip", Path.Combine(Path.GetTempPath(), "master.zip")));
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+
+            typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "http://localhost:1/master.zip" } });
+
+            Assert.Contains("Error: Error downloading from the update", output.ToString());
+            Assert.DoesNotContain("Successfully", output.ToString());
+            Assert.DoesNotContain("Update successfully installed", output.ToString());
         }
     }
 }

@@ -18,8 +18,8 @@ namespace Updater
             {
                 Console.WriteLine("Error: Faild to Download File");
             }
-
-            Console.WriteLine("Successfully");
+            else
+                Console.WriteLine("Successfully");
 
             // Title
             Console.Title = "CivLife Auto-Updater";
@@ -59,6 +59,7 @@ namespace Updater
             {
                 Console.WriteLine("Error: Error downloading from the update");
                 System.Threading.Thread.Sleep(4000);
+                return;
             }
 
             Console.BackgroundColor = ConsoleColor.Black;
